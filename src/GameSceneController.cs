@@ -868,7 +868,7 @@ public class GameSceneController : MonoBehaviour {
                     }
                 }
             }
-            showLevelEndScreen(Strings.Get(StringID.FEEDBACK_LEVEL_COMPLETE), false, FADEAMOUNT_LEVELCOMPLETE, true);
+            showLevelEndScreen(Strings.Get(StringID.END_LEVEL_COMPLETE), false, FADEAMOUNT_LEVELCOMPLETE, true);
         }
         else {
             Debug.LogError(RuntimeServices.op_Addition("Unexpected state: ", levelState));
@@ -887,7 +887,7 @@ public class GameSceneController : MonoBehaviour {
             resetProgressOfRingTrophies();
             // Failed runs hide the next button and award no medal. Collected stars still pay XP
             // and coins in showLevelEndScreen.
-            showLevelEndScreen(Strings.Get(StringID.FEEDBACK_CRASHED), true, FADEAMOUNT_CRASHED, false);
+            showLevelEndScreen(Strings.Get(StringID.END_LEVEL_TRY_AGAIN), true, FADEAMOUNT_CRASHED, false);
         }
         else {
             Debug.LogError(RuntimeServices.op_Addition("Unexpected state: ", levelState));
@@ -900,7 +900,7 @@ public class GameSceneController : MonoBehaviour {
                 audio.PlayOneShot(levelFailSound);
             }
             resetProgressOfRingTrophies();
-            showLevelEndScreen(Strings.Get(StringID.FEEDBACK_GOT_LOST), true, FADEAMOUNT_OUTOFBOUNDS, false);
+            showLevelEndScreen(Strings.Get(StringID.END_LEVEL_FLEW_TOO_FAR), true, FADEAMOUNT_OUTOFBOUNDS, false);
         }
         else {
             Debug.LogError(RuntimeServices.op_Addition("Unexpected state: ", levelState));

@@ -1,0 +1,7 @@
+public enum LevelState {
+    None,
+    ShowingTutorial,
+    ShowingLevelStartScreen,
+    Playing,
+    ShowingLevelEndScreen
+}

@@ -1,0 +1,10 @@
+public enum WorldTheme {
+    Leisure,
+    Western,
+    Pirate,
+    Snow,
+    BonusLeisure,
+    BonusWestern,
+    BonusPirate,
+    BonusSnow
+}
