@@ -2,8 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// On the disc. Its flight is the physics engine's; the disc tells the GameSceneController when it
-/// is thrown, crashes or reaches the goal.
+/// On the disc. Its flight is left to the physics engine.
 /// </summary>
 [Serializable]
 public class FrisbeeBehaviour : MonoBehaviour {

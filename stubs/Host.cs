@@ -84,8 +84,8 @@ public static class Host {
     /// <summary>The texts and textures that active objects show, in scene order.</summary>
     public static List<string> screen () {
         List<string> shown = new List<string>();
-        foreach (GameObject gameObject in objects) {
-            foreach (Component component in gameObject.active ? gameObject.components : new List<Component>()) {
+        foreach (GameObject gameObject in objects.FindAll(o => o.active)) {
+            foreach (Component component in gameObject.components) {
                 GUIText text = component as GUIText;
                 GUITexture texture = component as GUITexture;
                 if (text != null && !string.IsNullOrEmpty(text.text)) {

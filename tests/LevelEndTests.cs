@@ -13,6 +13,14 @@ public class LevelEndTests : Play {
         send(end);
     }
 
+    private static void setGoldInAllLevelsOfTheme (int firstWorld) {
+        for (int world = firstWorld; world < firstWorld + 3; world++) {
+            for (int level = 0; level < 3; level++) {
+                PlayerPrefs.SetInt("Medal" + world + "_" + level, (int)Medal.Gold);
+            }
+        }
+    }
+
     [Fact]
     public void reachingTheGoalAwardsTheMedalCoinsPlayTimeAndLogsTheRun () {
         load(0, 1);
@@ -91,11 +99,7 @@ public class LevelEndTests : Play {
     [Fact]
     public void goldInAllOfAThemesLevelsUnlocksItsTrophyAndAllFourUnlockTheOverallOne () {
         game.didCheckForGoldInAllTrophyBug();
-        for (int world = 3; world < 6; world++) {
-            for (int level = 0; level < 3; level++) {
-                PlayerPrefs.SetInt("Medal" + world + "_" + level, (int)Medal.Gold);
-            }
-        }
+        setGoldInAllLevelsOfTheme(3);
         PlayerPrefs.SetInt("Medal3_0", (int)Medal.Silver);
         PlayerPrefs.SetInt("Trophy" + (int)TrophyReferenceId.LeisureGoldInAllLevels, 1);
         PlayerPrefs.SetInt("Trophy" + (int)TrophyReferenceId.PirateGoldInAllLevels, 1);
@@ -113,11 +117,7 @@ public class LevelEndTests : Play {
 
     [Fact]
     public void theOneTimeSweepUnlocksGoldTrophiesAlreadyEarned () {
-        for (int world = 9; world < 12; world++) {
-            for (int level = 0; level < 3; level++) {
-                PlayerPrefs.SetInt("Medal" + world + "_" + level, (int)Medal.Gold);
-            }
-        }
+        setGoldInAllLevelsOfTheme(9);
         load(0, 1);
         playTo("frisbeeCrashed", 0);
         Assert.True(unlocked(TrophyReferenceId.SnowGoldInAllLevels));

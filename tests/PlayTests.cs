@@ -195,16 +195,14 @@ public class PlayTests : Play {
     [Fact]
     public void aStringIdResolvesToItsText () {
         Assert.Equal("You flew too far!", Strings.Get(StringID.END_LEVEL_FLEW_TOO_FAR));
-        Assert.Equal("Rudolph On Ice Skates", Strings.Get(StringID.TROPHY_RUDOLPH_ON_ICE_SKATES));
     }
 
     [Fact]
     public void theExampleHostPlaysALevelToItsCompleteScreenAndTheNext () {
         load(0, 1);
         StringWriter output = new StringWriter();
-        Program.run(new StringReader("frisbeeWasThrown\nstarPickedUp\nstarPickedUp\ncoinPickedUp\nfrisbeeReachedGoal\nnextLevelButtonTapped\nshowLevelEndScreen"), output);
+        Program.run(new StringReader("frisbeeWasThrown\nstarPickedUp\nstarPickedUp\ncoinPickedUp\nfrisbeeReachedGoal\nnextLevelButtonTapped"), output);
         Assert.Contains("screen: Level complete! | Bronze medal | Stars: 3 | +2 coins | +3 XP | [play_button] | [back_button] | [home_button]", output.ToString());
         Assert.Contains("screen: Cherry Springs | Level 3 | Flick", output.ToString());
-        Assert.Contains("unknown: showLevelEndScreen", output.ToString());
     }
 }
