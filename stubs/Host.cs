@@ -56,7 +56,6 @@ public static class Host {
     public static void runFrame () {
         Time.realtimeSinceStartup += frameTime;
         Time.deltaTime = frameTime * Time.timeScale;
-        Time.time += Time.deltaTime;
         foreach (MonoBehaviour behaviour in activeBehaviours()) {
             if (!behaviour.started) {
                 behaviour.started = true;

@@ -384,8 +384,6 @@ public static class Mathf {
 public static class Random {
     private static System.Random generator = new System.Random();
 
-    public static int seed { set { generator = new System.Random(value); } }
-
     /// <summary>From 0 to 1, both included.</summary>
     public static float value { get { return generator.Next(1000001) / 1000000f; } }
 }
@@ -394,7 +392,6 @@ public static class Time {
     public static float timeScale = 1;
     public static float fixedDeltaTime = 0.02f;
     public static float deltaTime;
-    public static float time;
     public static float realtimeSinceStartup;
 }
 
