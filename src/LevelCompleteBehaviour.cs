@@ -33,7 +33,10 @@ public class LevelCompleteBehaviour : MonoBehaviour {
 
     private GUITexture menuButton;
 
+    private GameSceneController controller;
+
     public virtual void Awake () {
+        controller = GameSceneController.findController();
         backdrop = (GUITexture)gameObject.AddComponent(typeof(GUITexture));
         headerText = Globals.addText(gameObject);
         medalText = Globals.addText(gameObject);
@@ -77,7 +80,6 @@ public class LevelCompleteBehaviour : MonoBehaviour {
     }
 
     public virtual void Update () {
-        GameSceneController controller = GameSceneController.findController();
         if (Globals.tappedOn(nextButton)) {
             controller.nextLevelButtonTapped();
         }
