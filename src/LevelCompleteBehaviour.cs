@@ -81,13 +81,22 @@ public class LevelCompleteBehaviour : MonoBehaviour {
 
     public virtual void Update () {
         if (Globals.tappedOn(nextButton)) {
+            hideButtons();
             controller.nextLevelButtonTapped();
         }
         else if (Globals.tappedOn(retryButton)) {
             controller.reloadLevel();
         }
         else if (Globals.tappedOn(menuButton)) {
+            hideButtons();
             controller.loadMainMenu();
         }
+    }
+
+    /// <summary>A scene is loading behind the fade, so no second tap may start another load.</summary>
+    private void hideButtons () {
+        nextButton.gameObject.active = false;
+        retryButton.gameObject.active = false;
+        menuButton.gameObject.active = false;
     }
 }

@@ -164,6 +164,7 @@ public class LevelEndTests : Play {
     public void nextLoadsTheNextLevelAndAfterAWorldsLastLevelTheMenuOpensOnTheNextWorld () {
         load(0, 1);
         playTo("frisbeeReachedGoal", 3);
+        tap(NEXT_BUTTON, 2);
         tap(NEXT_BUTTON);
         Assert.Contains("Cherry Springs | Level 3 | Flick", screen);
         playTo("frisbeeReachedGoal", 3);
